@@ -1,0 +1,8 @@
+namespace SIW
+{
+    using System.Windows;
+
+    public partial class App : System.Windows.Application
+    {
+    }
+}
