@@ -5,7 +5,6 @@ using System.Windows.Media.Imaging;
 using SIW.util;
 using System.Windows.Media.Animation;
 using System.Windows;
-using SIW.entity.ixdezo;
 
 namespace SIW.ui
 {
