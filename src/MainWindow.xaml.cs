@@ -233,8 +233,8 @@ namespace SIW
         {
             SwitchInfo sw = this.getCurrentSwitch();
             if (sw == null) return;
-            RestoreCommand cmd = new RestoreCommand(sw,false);
-            cmd.start();
+            RestoreWindow win = new RestoreWindow(sw);
+            win.ShowDialog();
         }
 
         private void bWeb_Click(object sender, System.Windows.RoutedEventArgs e)
