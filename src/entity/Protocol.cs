@@ -36,6 +36,8 @@ namespace SIW.entity
         public const byte ATTR_TIMEZONE         = 0x0E;
         public const byte ATTR_ADMIN_USERNAME   = 0x0F;
         public const byte ATTR_ADMIN_PASSWORD   = 0x10;
+        public const byte ATTR_REBOOT           = 0x11;
+        public const byte ATTR_RESTORE_DEFAULT  = 0x12;
 
         public const byte ATTR_MANAGEMENT       = 0x13;
         public const byte ATTR_DEVICE_TYPE      = 0x14;
