@@ -61,7 +61,7 @@ namespace SIW.entity
             {
                 if (t.key == sw.key)
                 {
-                    Util.log(string.Format("duplicated switch[{0}@{1}][{2}@{3}], ignore it: ", sw.key, sw.intfstr, t.key, sw.intfstr));
+                    Util.log(string.Format("duplicated switch[{0}@{1}][{2}@{3}], ignore it: ", sw.key, sw.intfstr, t.key, t.intfstr));
                     return;
                 }
             }
