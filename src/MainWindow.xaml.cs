@@ -40,8 +40,13 @@ namespace SIW
 
             OperatingSystem os = Environment.OSVersion;
             // The WMI query may return no rows; the log then shows "Unknown".
-            var name = new ManagementObjectSearcher("SELECT Caption FROM Win32_OperatingSystem").Get().OfType<ManagementObject>()
-                .Select(x => x.GetPropertyValue("Caption")).FirstOrDefault();
+            object name;
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT Caption FROM Win32_OperatingSystem"))
+            using (ManagementObjectCollection results = searcher.Get())
+            {
+                name = results.OfType<ManagementObject>()
+                    .Select(x => x.GetPropertyValue("Caption")).FirstOrDefault();
+            }
 
             Util.log(string.Format("OS:({0}) {1} ", os.Version, name != null?name.ToString():"Unknown"));
             Util.log(string.Format("Service Pack: {0}", os.ServicePack));

@@ -12,7 +12,7 @@ namespace SIW.comm
     /// </summary>
     class BroadcastTask
     {
-        private Boolean running = true;
+        private volatile Boolean running = true;
         private UdpClient txsocket;
 
         public BroadcastCommData commData { get; set; }
@@ -59,8 +59,8 @@ namespace SIW.comm
 
             try
             {
-                // The loop ends only when stop() clears the flag or Receive throws, for example
-                // because the socket was closed.
+                // The loop ends when stop() clears the flag, or when Receive throws, for example
+                // because stop() closed the socket while it waited.
                 while (running)
                 {
                     IPEndPoint sourceEndPoint = new IPEndPoint(IPAddress.Any, 0);
@@ -108,6 +108,8 @@ namespace SIW.comm
         {
             Util.log(string.Format("stopping {0}", this.toString()));
             running = false;
+            // Closing the socket ends a Receive that is still waiting for a reply.
+            if (txsocket != null) txsocket.Close();
         }
 
         public Boolean isRunning()

@@ -19,7 +19,7 @@ namespace SIW.entity
             if (value == null) return new byte[0];
             // Keeps the low two bytes and reverses them on a little-endian host, e.g. 22 (0x16)
             // gives 16 00 00 00, then 16 00, then 00 16.
-            byte[] _4Byte = BitConverter.GetBytes((int)value);
+            byte[] _4Byte = BitConverter.GetBytes(Convert.ToInt32(value));
             byte[] _2Byte = new byte[2];
             Buffer.BlockCopy(_4Byte, 0, _2Byte, 0, _2Byte.Length);
             Array.Reverse(_2Byte); // For converting from little-endian to big-endian

@@ -287,7 +287,7 @@ namespace SIW.entity
                 pointer += (len + 2);
             }
             // Link-local address，若無法取得則填入預設值
-            if (String.IsNullOrEmpty(sw.ip) && !String.IsNullOrEmpty(sw.linkLocalAddr))
+            if (sw._ip.Equals("0.0.0.0") && !String.IsNullOrEmpty(sw.linkLocalAddr))
             {
                 sw.ip = sw.linkLocalAddr;
                 sw.subnetMask = "255.255.0.0";

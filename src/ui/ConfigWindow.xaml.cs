@@ -398,7 +398,7 @@ namespace SIW.ui
                 MessageBox.Show("Device Name should not be longer than 128 characters.", "Warning", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return false;
             }
-            if (tDeviceName.Text.Length > 0 && !new Regex("^[a-z][a-z0-9\\-]*[a-z0-9]$", RegexOptions.IgnoreCase).Match(tDeviceName.Text).Success)
+            if (tDeviceName.Text.Length > 0 && !new Regex("^[a-z]([a-z0-9\\-]*[a-z0-9])?$", RegexOptions.IgnoreCase).Match(tDeviceName.Text).Success)
             {
                 MessageBox.Show("Device Name is a text string drawn from alphabet(a-z, A-Z), digit(0-9), minus sign(-). It must start with alphabet, and can't end with minus sign.", "Warning", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return false;

@@ -91,7 +91,8 @@ namespace SIW.ui
 
         private void browser_LoadCompleted(object sender, NavigationEventArgs e)
         {
-            customize();
+            // The placeholder page shown for a missing help file has no scripts to call.
+            if (File.Exists(System.Environment.CurrentDirectory + @"\help\" + helps[mode])) customize();
             // 把視窗移到 Parent 視窗的中間
             Window parent = Application.Current.MainWindow;
             // ActualWidth is laid out by now; e.g. a parent at Left 100 and Width 800 with a

@@ -22,6 +22,7 @@ namespace SIW.Tests
             Assert.Equal(new byte[] { 0x09, 0x01, 0x01 }, new ByteParameter(Protocol.ATTR_IS_DHCP, (byte)1).toByte());
             Assert.Equal(new byte[] { 0x03, 0x04, 192, 168, 1, 10 }, new IPParameter(Protocol.ATTR_IP_ADDRESS, IPAddress.Parse("192.168.1.10")).toByte());
             Assert.Equal(new byte[] { 0x0E, 0x02, 0x01, 0x16 }, new Int16Parameter(Protocol.ATTR_TIMEZONE, 0x116).toByte());
+            Assert.Equal(new byte[] { 0x0E, 0x02, 0x01, 0x16 }, new Int16Parameter(Protocol.ATTR_TIMEZONE, (short)0x116).toByte());
             Assert.Equal(new byte[] { 0x07, 0x00 }, new IPParameter(Protocol.ATTR_SUBNET_MASK, null).toByte());
         }
 
